@@ -18,9 +18,10 @@ namespace TunaCore
                 {
                     var asm = Assembly.LoadFrom(dll);
                     // GetType with a bare name only finds a type called ModEntry in the global
-                    // namespace; a namespaced entry type returns null and the library is silently
+                    // namespace; failing that, ModEntry is matched in any namespace, else the library is
                     // skipped.
                     var modType = asm.GetType("ModEntry");
+                    if (modType == null) modType = Array.Find(asm.GetTypes(), t => t.Name == "ModEntry");
                     if (modType != null)
                     {
                         var loadMethod = modType.GetMethod("Load", BindingFlags.Public | BindingFlags.Static);
@@ -28,13 +29,14 @@ namespace TunaCore
                         {
                             // Load must take no parameters, since Invoke passes null arguments; an
                             // exception thrown inside Load arrives wrapped, so the log records the
-                            // wrapper's message.
+                            // inner exception's message.
                             loadMethod.Invoke(null, null); // Inject lifecycle hook (ModEntry.Load())
                         }
                     }
                 }
                 catch (Exception ex)
                 {
+                    ex = ex.InnerException ?? ex;
                     File.AppendAllText(Path.Combine(modsDir, "tuna_crash_log.txt"), $"Error loading {dll}: {ex.Message}\n");
                 }
             }
